@@ -104,7 +104,7 @@ namespace LeadCaptureTool
                 WebClient client = new WebClient();
                 // The client ID, key and dates are joined into the query string without encoding.
                 // Values that contain '&' or '=' would change the request.
-                string url = "https://www.quikr.com/homes/gruhapravesham/pull-leads?id=" +
+                string url = ConfigurationManager.AppSettings["CommonFloorAPIURL"] + "?id=" +
                     clientID + "&key=" + key + "&start=" + startDate + "&end=" + endDate;
                 commonFloorLeadsData = client.DownloadString(url);
             }

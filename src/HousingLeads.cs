@@ -132,7 +132,7 @@ namespace LeadCaptureTool
             string strData = string.Empty;
             try
             {
-               string url = "https://leads.housing.com/api/v0/get-builder-leads?start_date=" + startDate + "&end_date=" + endDate + "&current_time="
+               string url = ConfigurationManager.AppSettings["HousingAPIURL"] + "?start_date=" + startDate + "&end_date=" + endDate + "&current_time="
                     + currentTime + "&hash=" + hash + "&id=" + clientID;
                 // The hash is masked in the logged URL, but the client id and times are written in
                 // plain text.

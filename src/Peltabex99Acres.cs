@@ -102,7 +102,7 @@ namespace LeadCaptureTool
                     client.Headers["User-Agent"] = "Mozilla/4.0 (Compatible; Windows NT 5.1; MSIE 6.0) " +
 "(compatible; MSIE 6.0; Windows NT 5.1; .NET CLR 1.1.4322; .NET CLR 2.0.50727)";
 
-                    var response = client.UploadValues("https://www.99acres.com/99api/v1/getmy99Response/YOUR_99ACRES_API_TOKEN/uid/", values);
+                    var response = client.UploadValues(ConfigurationManager.AppSettings["99AcresAPIURL"], values);
 
                     // The response is decoded as ASCII, so any non-ASCII byte in a name or remark
                     // becomes '?'.

@@ -87,7 +87,7 @@ namespace LeadCaptureTool
             {
                 WebClient client = new WebClient();
                 // The key and dates are placed in the URL without encoding.
-                string urlResponse = client.DownloadString("https://fendetor.nkrealtors.com/fendetor_v2/api.php?action=lead_status&date_from=" + startDate + "&date_to=" + endDate + "&access_key=" + key);
+                string urlResponse = client.DownloadString(ConfigurationManager.AppSettings["FENDETORAPIURL"] + "?action=lead_status&date_from=" + startDate + "&date_to=" + endDate + "&access_key=" + key);
 
                 fendetorLeadsData = urlResponse;
             }

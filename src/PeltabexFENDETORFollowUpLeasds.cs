@@ -91,7 +91,7 @@ namespace LeadCaptureTool
                 WebClient objWeb = new WebClient();
                 // A download failure is rethrown, so one bad key ends the loop and later keys are
                 // not fetched.
-                string data = objWeb.DownloadString("https://crm.partner-realty.example/crm_v2/api.php?action=followups&date_from=" + startDate + "&date_to=" + endDate + "&access_key=" + key);
+                string data = objWeb.DownloadString(ConfigurationManager.AppSettings["FENDETORFollowUpAPIURL"] + "?action=followups&date_from=" + startDate + "&date_to=" + endDate + "&access_key=" + key);
                 strData = data;
 
                 

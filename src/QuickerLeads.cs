@@ -103,7 +103,7 @@ namespace LeadCaptureTool
             {
                 // Values are appended without URL encoding; the date and time formats used produce
                 // only digits, hyphens and colons.
-                string strURL = "https://api.quikr.com/realestate/v1/getLeadSharedDetails?key=" + APIkey + "&startDate=" + startDate + "&endDate=" + endDate + "&startTime=" + startTime + "&endTIme=" + EndTime;
+                string strURL = System.Configuration.ConfigurationManager.AppSettings["QuickerLeadsAPIURL"] + "?key=" + APIkey + "&startDate=" + startDate + "&endDate=" + endDate + "&startTime=" + startTime + "&endTIme=" + EndTime;
                 // The key is masked so it is not written to the log.
                 _log.Log(LogType.Info, "InvokeQuickerLeads: Invoking URL=" + strURL.Replace("key=" + APIkey, "key=****"), "QuickerLeads");
                 System.Net.HttpWebRequest request = (HttpWebRequest)System.Net.WebRequest.Create(strURL);
