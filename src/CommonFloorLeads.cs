@@ -212,10 +212,7 @@ namespace LeadCaptureTool
             }
             catch (Exception ex)
             {
-            // This message reads the lead_* columns, while the mapping above reads the contact_*
-            // columns. If those columns are absent, this line throws inside the catch and the
-            // exception escapes ProcessLead.
-            _log.Log(LogType.Message, "Exception occured while processing Lead[Name:" + row["lead_name"].ToString() + ", Email:" + row["lead_email"].ToString() + " and Phone:" + row["lead_phone"].ToString() + "]", "CommonFloorLeads");
+            _log.Log(LogType.Message, "Exception occured while processing Lead[Name:" + row["contact_name"].ToString() + ", Email:" + row["contact_email"].ToString() + " and Phone:" + row["contact_mobile"].ToString() + "]", "CommonFloorLeads");
                 _log.Log(LogType.Exception, ex.Message.ToString(), "CommonFloorLeads");
             }
 

@@ -43,6 +43,8 @@ namespace LeadCaptureTool
 
             string responseData = InvokeQuickerLeads(startDate, endDate, startTime, EndTime, APIKey);
 
+            ValidateDataAndInsertToDatabase(responseData);
+
             _log.Log(LogType.Info, "QuickerLeads End", "QuickerLeads");
         }
 
@@ -224,6 +226,10 @@ namespace LeadCaptureTool
                 // The project name travels in Text4.
                 req.Text4               =   row["project_name"].ToString().Trim();
                 req.Portal_ID           =  string.Empty;
+
+                EnquiryResponse response = client.RegisterEnquiryPortal(req);
+                _log.Log(LogType.Info, "IsSuccess=" + response.IsSucess, "QuickerLeads");
+                _log.Log(LogType.Message, response.ClientMessage, "QuickerLeads");
             }
             catch (System.Exception ex)
             {
