@@ -1,6 +1,6 @@
 // The stand-in program: starts, on 127.0.0.1 only, the HTTP stand-ins (enquiry service, lead-post
-// URL, six portals) on port 8085, for LeadCaptureTool runs with stubs/run/LeadCaptureTool.exe.config.
-// It prints one line for each request it answers.
+// URL, six portals) on port 8085 and the SQL Server stand-in on port 14330, for LeadCaptureTool runs
+// with stubs/run/LeadCaptureTool.exe.config. It prints one line for each request it answers.
 using System;
 using System.IO;
 using System.Net;
@@ -17,7 +17,7 @@ namespace LeadCaptureStubs
         {
             string data = args.Length > 0 ? args[0] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "data");
             Start(Path.GetFullPath(data));
-            Console.WriteLine("Stand-ins listening on " + HttpPrefix + ", data from " + Path.GetFullPath(data));
+            Console.WriteLine("Stand-ins listening on " + HttpPrefix + " and 127.0.0.1," + TdsServer.Port + ", data from " + Path.GetFullPath(data));
             Thread.Sleep(Timeout.Infinite);
         }
 
@@ -28,6 +28,7 @@ namespace LeadCaptureStubs
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add(HttpPrefix);
             listener.Start();
+            TdsServer.Start(new PeltabexFB(Path.Combine(dataFolder, "PeltabexFB.json")));
             new Thread(() =>
             {
                 while (true)
