@@ -100,14 +100,15 @@ namespace LeadCaptureStubs
             pos += 2 + nameLength * 2 + 2;
 
             Dictionary<string, object> parameters = new Dictionary<string, object>();
-            List<string> outputs = new List<string>();
+            // An output parameter's name and its ordinal in the request, for RETURNVALUE.
+            Dictionary<string, int> outputs = new Dictionary<string, int>();
             try
             {
                 while (pos < m.Length)
                 {
                     string name = Encoding.Unicode.GetString(m, pos + 1, m[pos] * 2);
                     pos += 1 + m[pos] * 2;
-                    if ((m[pos++] & 0x01) != 0) outputs.Add(name);
+                    if ((m[pos++] & 0x01) != 0) outputs[name] = parameters.Count;
                     parameters[name] = ReadValue(m, ref pos);
                 }
 
@@ -128,12 +129,12 @@ namespace LeadCaptureStubs
                 Done(w, 0xFF, 0x0011, result.Columns != null ? 0xC1 : 0xC5, result.RowsAffected);
                 w.Write((byte)0x79); // RETURNSTATUS
                 w.Write(0);
-                foreach (string name in outputs)
+                foreach (KeyValuePair<string, int> output in outputs)
                 {
-                    object value = parameters[name];
+                    object value = parameters[output.Key];
                     w.Write((byte)0xAC); // RETURNVALUE
-                    w.Write((ushort)parameters.Keys.ToList().IndexOf(name));
-                    BVarChar(w, name);
+                    w.Write((ushort)output.Value);
+                    BVarChar(w, output.Key);
                     w.Write((byte)0x01);
                     w.Write(0u);
                     w.Write((ushort)0x0001);
