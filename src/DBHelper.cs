@@ -15,8 +15,7 @@ namespace LeadCaptureTool
             // first run.
             if (!Directory.Exists(appPath)) { Directory.CreateDirectory(appPath); }
             string strFilePath = AppDomain.CurrentDomain.BaseDirectory + "\\Connection\\connectionString.txt"; ;
-            // With no text file, the config file is left untouched and the static string keeps its
-            // earlier value.
+            // With no text file, the config file is left untouched and its own value is used.
             if (File.Exists(strFilePath))
             {
                 string strconnString = File.ReadAllText(strFilePath);
@@ -32,10 +31,10 @@ namespace LeadCaptureTool
                     // saved rather than the one loaded at startup.
                     System.Configuration.ConfigurationManager.RefreshSection("connectionStrings");
                 }
-                // This static field is shared by every SqlHelper instance, so each construction
-                // overwrites the string for all of them.
-                strConnectionString = System.Configuration.ConfigurationManager.ConnectionStrings["PeltabexFB"].ToString();
             }
+            // This static field is shared by every SqlHelper instance, so each construction
+            // overwrites the string for all of them.
+            strConnectionString = System.Configuration.ConfigurationManager.ConnectionStrings["PeltabexFB"].ToString();
         }
         public static string strConnectionString = "";
         private SqlConnection mobjSqlConn;

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using LeadCaptureStubs;
@@ -29,6 +30,24 @@ namespace LeadCaptureTool.Tests
             Assert.Empty(Jobs.Run("PeltabexFacebookLeads"));
             Assert.Equal(new[] { "9001", "9002", "9002" }, attempts.Select(a => (string)a["Lead_Id"]));
             Assert.Equal(3, new FBDL().UpdateFBLead(1, 0, "by hand", "FORM-100", "9002"));
+        }
+
+        [Fact]
+        public void WithoutTheConnectionFileTheConfiguredConnectionStringIsUsed()
+        {
+            TdsServer.Database = new PeltabexFB(Path.Combine(Jobs.ShippedData, "PeltabexFB.json"));
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Connection", "connectionString.txt");
+            string text = File.ReadAllText(file);
+            File.Delete(file);
+            SqlHelper.strConnectionString = "";
+            try
+            {
+                Assert.Equal("Pooja Sharma", Assert.Single(Jobs.Run("PeltabexFacebookLeads"))["Name"]);
+            }
+            finally
+            {
+                File.WriteAllText(file, text);
+            }
         }
 
         [Fact]
