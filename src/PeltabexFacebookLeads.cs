@@ -97,10 +97,10 @@ namespace LeadCaptureTool
                                         for (int k = 0; k < Leads.Rows.Count; k++)
                                         {
                                             // The JSON is built by hand. Double quotes are
-                                            // stripped from values, but backslashes and control
-                                            // characters are not escaped, and field names are not
+                                            // stripped from values, and the rest of each value is
+                                            // escaped as a JSON string; field names are not
                                             // escaped at all.
-                                            sb.Append("\"" + Convert.ToString(Leads.Rows[k]["Source_Field"]) + "\":\"" + Convert.ToString(Leads.Rows[k]["Lead_Values"]).Replace("\"","") + "\"");
+                                            sb.Append("\"" + Convert.ToString(Leads.Rows[k]["Source_Field"]) + "\":" + JsonConvert.ToString(Convert.ToString(Leads.Rows[k]["Lead_Values"]).Replace("\"","")));
 
                                             sb.Append(",");
                                         }
@@ -111,9 +111,8 @@ namespace LeadCaptureTool
                                         {
                                             string strPostURL = sb.ToString();
                                             // This removes the comma after the last pair. For
-                                            // example, {"a":"1",} becomes {"a":"1"}. It also
-                                            // changes any ",}" that appears inside a value.
-                                            strPostURL = strPostURL.Replace(",}", "}");
+                                            // example, {"a":"1",} becomes {"a":"1"}.
+                                            strPostURL = strPostURL.Remove(strPostURL.Length - 2, 1);
 
                                             _log.Log(LogType.Info, "After Request Payload" + strPostURL, "PeltabexFacebookLeads");
 

@@ -33,6 +33,15 @@ namespace LeadCaptureTool.Tests
         }
 
         [Fact]
+        public void LeadValueWithABackslashAndANewlineIsPostedAsValidJson()
+        {
+            string data = Jobs.DataWith("PeltabexFB.json", File.ReadAllText(Path.Combine(Jobs.ShippedData, "PeltabexFB.json")).Replace("\"Pooja Sharma\"", "\"Pooja\\nSharma\\\\\""));
+            TdsServer.Database = new PeltabexFB(Path.Combine(data, "PeltabexFB.json"));
+
+            Assert.Equal("Pooja\nSharma\\", Assert.Single(Jobs.Run("PeltabexFacebookLeads"))["Name"]);
+        }
+
+        [Fact]
         public void WithoutTheConnectionFileTheConfiguredConnectionStringIsUsed()
         {
             TdsServer.Database = new PeltabexFB(Path.Combine(Jobs.ShippedData, "PeltabexFB.json"));
