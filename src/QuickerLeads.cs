@@ -72,9 +72,9 @@ namespace LeadCaptureTool
                 // and ends at that moment.
                 startDate = DateTime.Now.AddDays(-daysDiff).ToString("yyyy-MM-dd");
                 endDate   = DateTime.Now.ToString("yyyy-MM-dd");
-                // "hh" is the 12-hour hour with no AM/PM marker, so 14:30:00 is sent as 02:30:00.
-                startTime = DateTime.Now.AddDays(-daysDiff).ToString("hh:mm:ss");
-                EndTime   = DateTime.Now.ToString("hh:mm:ss");
+                // "HH" is the 24-hour hour, so an afternoon time such as 14:30:00 is sent as it is.
+                startTime = DateTime.Now.AddDays(-daysDiff).ToString("HH:mm:ss");
+                EndTime   = DateTime.Now.ToString("HH:mm:ss");
                 _log.Log(LogType.Info, "CheckRequiredConfigurationsAndInitialize End", "QuickerLeads");
             }
             catch (Exception ex)
@@ -91,8 +91,8 @@ namespace LeadCaptureTool
         /// </summary>
         /// <param name="startDate">Format:yyyy-MM-dd</param>
         /// <param name="endDate">Format:yyyy-MM-dd</param>
-        /// <param name="startTime">Format:hh:mm:ss</param>
-        /// <param name="EndTime">Format:hh:mm:ss</param>
+        /// <param name="startTime">Format:HH:mm:ss</param>
+        /// <param name="EndTime">Format:HH:mm:ss</param>
         /// <param name="APIkey">API key</param>
         /// <returns>Response body</returns>    
 

@@ -73,7 +73,7 @@ namespace LeadCaptureStubs
             StandIns.Reply(ctx, 200, "text/xml", reply.ToString());
         }
 
-        /// <summary>GET key, startDate, endDate (yyyy-MM-dd), startTime, endTIme (hh:mm:ss, 12-hour).</summary>
+        /// <summary>GET key, startDate, endDate (yyyy-MM-dd), startTime, endTIme (HH:mm:ss).</summary>
         public static void Quikr(HttpListenerContext ctx)
         {
             NameValueCollection q = ctx.Request.QueryString;
@@ -83,8 +83,10 @@ namespace LeadCaptureStubs
                 Refuse(ctx, "Quikr");
                 return;
             }
-            // The times carry no AM/PM, so the window is taken by whole days; shared_on is not served.
-            List<JObject> leads = Leads(account, l => OnDays(l["shared_on"], q["startDate"], q["endDate"], "yyyy-MM-dd"));
+            // The window runs from startDate startTime to endDate endTIme; shared_on is not served.
+            DateTime from = DateTime.ParseExact(q["startDate"] + " " + q["startTime"], "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+            DateTime to = DateTime.ParseExact(q["endDate"] + " " + q["endTIme"], "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+            List<JObject> leads = Leads(account, l => (DateTime)l["shared_on"] >= from && (DateTime)l["shared_on"] <= to);
             Serve(ctx, "Quikr", leads.Count, new JArray(leads.Select(l => { JObject lead = (JObject)l.DeepClone(); lead.Remove("shared_on"); return lead; })));
         }
 

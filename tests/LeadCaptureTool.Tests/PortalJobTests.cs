@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 namespace LeadCaptureTool.Tests
@@ -55,6 +56,28 @@ namespace LeadCaptureTool.Tests
             Jobs.AssertEnquiry(enquiries[1], "Name", "Divya Pillai", "Mobile", "9833300002", "Email", "divya.pillai@example.com",
                 "Source", "Housing", "Subsource", "Housing", "Text4", "Orchid Enclave");
             Assert.Contains("IsSuccess=True", Jobs.Log("QuickerLeads"));
+        }
+
+        [Fact]
+        public void PeltabexQuickerLeadsInTheAfternoonAsksUpToTheMomentOfTheRun()
+        {
+            // A zone in which it is now 14:xx, so that a 12-hour clock would end the window at 02:xx.
+            string zone = Environment.GetEnvironmentVariable("TZ");
+            int offset = 14 - DateTime.UtcNow.Hour;
+            Environment.SetEnvironmentVariable("TZ", "Etc/GMT" + (offset >= 0 ? "-" : "+") + Math.Abs(offset));
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                string data = Jobs.DataWith("quikr.json", "[{\"key\":\"quikr-stand-in-key\",\"leads\":[{\"lead_name\":\"Arjun Menon\",\"lead_email\":\"\","
+                    + "\"lead_phone\":\"9833300001\",\"project_name\":\"\",\"shared_on\":\"" + DateTime.Now.AddMinutes(-1).ToString("yyyy-MM-dd HH:mm:ss") + "\"}]}]");
+
+                Assert.Equal("Arjun Menon", Assert.Single(Jobs.Run("PeltabexQuickerLeads", data))["Name"]);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
         }
 
         [Fact]
