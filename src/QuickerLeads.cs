@@ -207,8 +207,8 @@ namespace LeadCaptureTool
                                 
                 // Unused fields are set to empty strings rather than left null.
                 req.Site                =  string.Empty;
-                req.Source              =  "Housing";
-                req.Subsource           =  "Housing";
+                req.Source              =  "Quikr";
+                req.Subsource           =  "Quikr";
                 req.TypeOfUnit          = string.Empty;
                 req.Keyword             =  string.Empty;
                 req.MatchType           =  string.Empty;

@@ -52,9 +52,9 @@ namespace LeadCaptureTool.Tests
 
             Assert.Equal(2, enquiries.Count);
             Jobs.AssertEnquiry(enquiries[0], "Name", "Arjun Menon", "Mobile", "9833300001", "Email", "arjun.menon@example.com",
-                "Source", "Housing", "Subsource", "Housing", "Text4", "Skyline Residency");
+                "Source", "Quikr", "Subsource", "Quikr", "Text4", "Skyline Residency");
             Jobs.AssertEnquiry(enquiries[1], "Name", "Divya Pillai", "Mobile", "9833300002", "Email", "divya.pillai@example.com",
-                "Source", "Housing", "Subsource", "Housing", "Text4", "Orchid Enclave");
+                "Source", "Quikr", "Subsource", "Quikr", "Text4", "Orchid Enclave");
             Assert.Contains("IsSuccess=True", Jobs.Log("QuickerLeads"));
         }
 
