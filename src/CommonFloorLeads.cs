@@ -174,7 +174,7 @@ namespace LeadCaptureTool
 
             try
             {
-                // A new service client is created for every lead and is never closed.
+                // A new service client is created for every lead and closed after its call.
                 DorviTroEnquiryService.IenqintegrationClient client = new DorviTroEnquiryService.IenqintegrationClient();
                 DorviTroEnquiryService.APIEnquiryEntity entity = new DorviTroEnquiryService.APIEnquiryEntity();
 
@@ -209,6 +209,7 @@ namespace LeadCaptureTool
 
                 _log.Log(LogType.Info, "IsSuccess=" + response.IsSucess.ToString(), "CommonFloorLeads");
                 _log.Log(LogType.Message, response.ClientMessage, "CommonFloorLeads");
+                client.Close();
             }
             catch (Exception ex)
             {

@@ -115,6 +115,7 @@ namespace LeadCaptureTool
                 HMACSHA256 hmac = new HMACSHA256(saltValue);
 
                 byte[] rawHmac = hmac.ComputeHash(encodedPlaintext);
+                hmac.Dispose();
                 Hash = string.Join("", rawHmac.ToList().Select(b => b.ToString("x2")).ToArray());
                 this.hash = Hash;
                 _log.Log(LogType.Info, "Hash generated and assigned.", "HousingLeads");
@@ -140,10 +141,12 @@ namespace LeadCaptureTool
 
                HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(url);
                webRequest.Method = "GET";
-                HttpWebResponse wresponse = (HttpWebResponse)webRequest.GetResponse();
-                Encoding enc = Encoding.GetEncoding("utf-8");
-                StreamReader loResponseStream = new StreamReader(wresponse.GetResponseStream(), enc);
-                strData = loResponseStream.ReadToEnd();
+                using (HttpWebResponse wresponse = (HttpWebResponse)webRequest.GetResponse())
+                {
+                    Encoding enc = Encoding.GetEncoding("utf-8");
+                    StreamReader loResponseStream = new StreamReader(wresponse.GetResponseStream(), enc);
+                    strData = loResponseStream.ReadToEnd();
+                }
             }
             catch (Exception ex)
             {
@@ -239,6 +242,7 @@ namespace LeadCaptureTool
                 EnquiryResponse IEresponse = IenqClient.RegisterEnquiryPortal(enquiry);
                 _log.Log(LogType.Info, "IsSuccess=" + IEresponse.IsSucess, "HousingLeads");
                 _log.Log(LogType.Message, IEresponse.ClientMessage, "HousingLeads");
+                IenqClient.Close();
 
             }
             catch (Exception ex)

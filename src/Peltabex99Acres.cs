@@ -244,6 +244,7 @@ namespace LeadCaptureTool
 
                 _log.Log(LogType.Info, "IsSuccess=" + response.IsSucess.ToString(), "Peltabex99Acres");
                 _log.Log(LogType.Message, response.ClientMessage, "Peltabex99Acres");
+                client.Close();
             }
             catch (Exception ex)
             {

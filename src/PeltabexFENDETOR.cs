@@ -85,11 +85,13 @@ namespace LeadCaptureTool
             string fendetorLeadsData = string.Empty;
             try
             {
-                WebClient client = new WebClient();
-                // The key and dates are placed in the URL without encoding.
-                string urlResponse = client.DownloadString(ConfigurationManager.AppSettings["FENDETORAPIURL"] + "?action=lead_status&date_from=" + startDate + "&date_to=" + endDate + "&access_key=" + key);
+                using (WebClient client = new WebClient())
+                {
+                    // The key and dates are placed in the URL without encoding.
+                    string urlResponse = client.DownloadString(ConfigurationManager.AppSettings["FENDETORAPIURL"] + "?action=lead_status&date_from=" + startDate + "&date_to=" + endDate + "&access_key=" + key);
 
-                fendetorLeadsData = urlResponse;
+                    fendetorLeadsData = urlResponse;
+                }
             }
             catch (Exception ex)
             {
@@ -216,6 +218,7 @@ namespace LeadCaptureTool
 
                 _log.Log(LogType.Info, "IsSuccess=" + response.IsSucess.ToString(), "PeltabexFENDETOR");
                 _log.Log(LogType.Message, response.ClientMessage, "PeltabexFENDETOR");
+                client.Close();
             }
             catch (Exception ex)
             {

@@ -88,11 +88,13 @@ namespace LeadCaptureTool
             try
             {                  
 
-                WebClient objWeb = new WebClient();
-                // A download failure is rethrown, so one bad key ends the loop and later keys are
-                // not fetched.
-                string data = objWeb.DownloadString(ConfigurationManager.AppSettings["FENDETORFollowUpAPIURL"] + "?action=followups&date_from=" + startDate + "&date_to=" + endDate + "&access_key=" + key);
-                strData = data;
+                using (WebClient objWeb = new WebClient())
+                {
+                    // A download failure is rethrown, so one bad key ends the loop and later keys are
+                    // not fetched.
+                    string data = objWeb.DownloadString(ConfigurationManager.AppSettings["FENDETORFollowUpAPIURL"] + "?action=followups&date_from=" + startDate + "&date_to=" + endDate + "&access_key=" + key);
+                    strData = data;
+                }
 
                 
             }
@@ -214,6 +216,7 @@ namespace LeadCaptureTool
                 EnquiryResponse IEresponse = IenqClient.RegisterEnquiryPortal(enquiry);
                 _log.Log(LogType.Info, "IsSuccess=" + IEresponse.IsSucess, "PeltabexFENDETOR");
                 _log.Log(LogType.Message, IEresponse.ClientMessage, "PeltabexFENDETOR");
+                IenqClient.Close();
 
             }
             catch (Exception ex)

@@ -115,9 +115,12 @@ namespace LeadCaptureTool
                 // A non-success HTTP status surfaces here as a WebException, which is logged and
                 // rethrown.
                 response = (HttpWebResponse)request.GetResponse();
-                Encoding enc = System.Text.Encoding.GetEncoding("utf-8");
-                StreamReader loResponseStream = new StreamReader(response.GetResponseStream(), enc);
-                responseData = loResponseStream.ReadToEnd();
+                using (response)
+                {
+                    Encoding enc = System.Text.Encoding.GetEncoding("utf-8");
+                    StreamReader loResponseStream = new StreamReader(response.GetResponseStream(), enc);
+                    responseData = loResponseStream.ReadToEnd();
+                }
             }
             catch (System.Exception ex)
             {
@@ -230,6 +233,7 @@ namespace LeadCaptureTool
                 EnquiryResponse response = client.RegisterEnquiryPortal(req);
                 _log.Log(LogType.Info, "IsSuccess=" + response.IsSucess, "QuickerLeads");
                 _log.Log(LogType.Message, response.ClientMessage, "QuickerLeads");
+                client.Close();
             }
             catch (System.Exception ex)
             {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
 using LeadCaptureStubs;
 using Xunit;
 
@@ -20,9 +19,6 @@ namespace LeadCaptureTool.Tests
 
         static Jobs()
         {
-            // A scheduled run is one job in its own process; here every job shares one, and the
-            // responses that HousingLeads and QuickerLeads leave open would use up the default two.
-            ServicePointManager.DefaultConnectionLimit = 50;
             StandIns.Start(ShippedData);
         }
 
