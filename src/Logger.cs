@@ -47,9 +47,8 @@ namespace LeadCaptureTool
                 // There is one file per process name per local date. The process name is used
                 // unescaped in the file name.
                 string fpath = Path.Combine(Environment.CurrentDirectory, "AppLog", strProcessName + "_Log_" + String.Format("{0:yyyy-MM-dd}", DateTime.Now) + ".log");
-                // hh is a 12-hour clock with no AM/PM marker, so morning and evening entries look
-                // alike.
-                string line = String.Format("{0:yyyy-MM-dd hh:mm:ss} __ {1}", DateTime.Now, logType.ToString() + " : " + strContent);
+                // HH is a 24-hour clock, so morning and evening entries stay apart.
+                string line = String.Format("{0:yyyy-MM-dd HH:mm:ss} __ {1}", DateTime.Now, logType.ToString() + " : " + strContent);
                 if (!File.Exists(fpath))
                 {               
                     StreamWriter sw = File.CreateText(fpath);

@@ -104,9 +104,8 @@ namespace LeadCaptureTool
 
                     var response = client.UploadValues(ConfigurationManager.AppSettings["99AcresAPIURL"], values);
 
-                    // The response is decoded as ASCII, so any non-ASCII byte in a name or remark
-                    // becomes '?'.
-                    peltabex99LeadsData = Encoding.ASCII.GetString(response);
+                    // The response is decoded as UTF-8, so non-ASCII names and remarks are kept.
+                    peltabex99LeadsData = Encoding.UTF8.GetString(response);
                 }
 
             }
