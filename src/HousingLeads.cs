@@ -205,11 +205,11 @@ namespace LeadCaptureTool
         {
             _log.Log(LogType.Info, "ProcessLead Start", "HousingLeads");
 
-            // This runs outside the try, so a missing or non-integer lead_date throws out of
-            // ProcessLead. That aborts the rest of the loop through the outer catch.
-            DateTime leadDate = FromUnixTime((long)row["lead_date"]);            
             try
             {
+                // A missing or non-integer lead_date is caught below with this lead, and the loop
+                // goes on to the next.
+                DateTime leadDate = FromUnixTime((long)row["lead_date"]);
 
                 IenqintegrationClient IenqClient = new IenqintegrationClient();
                 APIEnquiryEntity enquiry = new APIEnquiryEntity();
