@@ -24,7 +24,7 @@ namespace LeadCaptureTool
         private string APIKey;
         private string hash;
         private string clientID;
-        private int daysDiff;
+        private int monthsDiff;
 
         public HousingLeads()
         {
@@ -35,16 +35,13 @@ namespace LeadCaptureTool
             return epoch.AddSeconds(unixTime);
         }
         /// <summary>
-        /// Returns whole seconds since 1970-01-01 UTC as text. 621355968000000000 is the tick count
-        /// at the epoch, and there are 10,000,000 ticks per second. For example,
-        /// 2020-01-01T00:00:00Z gives "1577836800".
+        /// Returns whole seconds since 1970-01-01 UTC as text. For example, 2020-01-01T00:00:00Z
+        /// gives "1577836800".
         /// </summary>
         private string GetEpochTime(DateTime dt)
         {
             DateTime dateTime = dt.ToUniversalTime();
-            long UNIXTIME_UNIXEPOCH = 621355968000000000L;
-            long TICKS_IN_SECOND = 10000000L;
-            long seconds = (dateTime.Ticks - UNIXTIME_UNIXEPOCH) / TICKS_IN_SECOND;
+            long seconds = (dateTime.Ticks - epoch.Ticks) / TimeSpan.TicksPerSecond;
             return seconds.ToString();
         }
         
@@ -77,11 +74,11 @@ namespace LeadCaptureTool
                 this.clientID = ConfigurationManager.AppSettings["HousingClientID"].Trim();
                 // HousingDayDiff is applied as months, not days. A value of 2 asks for the last
                 // two months.
-                this.daysDiff = Convert.ToInt32(ConfigurationManager.AppSettings["HousingDayDiff"].Trim());
+                this.monthsDiff = Convert.ToInt32(ConfigurationManager.AppSettings["HousingDayDiff"].Trim());
 
                 _log.Log(LogType.Info, "Initializing startDate,endDate,currentTime", "HousingLeads");
                 //Initializing times               
-                this.startDate = GetEpochTime(DateTime.Now.AddMonths(-daysDiff));
+                this.startDate = GetEpochTime(DateTime.Now.AddMonths(-monthsDiff));
                 this.endDate = GetEpochTime(DateTime.Now);
                 // endDate and currentTime come from separate DateTime.Now reads, so they can
                 // differ by a second.
@@ -107,7 +104,6 @@ namespace LeadCaptureTool
                        
             try
             {
-                String Hash = "";
                 Encoding encoder = Encoding.Default;
                 byte[] encodedPlaintext = encoder.GetBytes(plaintext);
                 byte[] saltValue = encoder.GetBytes(salt);
@@ -116,8 +112,7 @@ namespace LeadCaptureTool
 
                 byte[] rawHmac = hmac.ComputeHash(encodedPlaintext);
                 hmac.Dispose();
-                Hash = string.Join("", rawHmac.ToList().Select(b => b.ToString("x2")).ToArray());
-                this.hash = Hash;
+                this.hash = string.Join("", rawHmac.Select(b => b.ToString("x2")).ToArray());
                 _log.Log(LogType.Info, "Hash generated and assigned.", "HousingLeads");
             }
             catch (Exception ex)
