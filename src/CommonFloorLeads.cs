@@ -139,20 +139,20 @@ namespace LeadCaptureTool
                 _log.Log(LogType.Info, "Deserializing data to table format data", "CommonFloorLeads");
                 // The response must be a JSON array of flat objects, one per lead. Any other shape
                 // throws during deserialization, and the exception is logged by the catch below.
-                DataTable csvDataAsDataTable =
+                DataTable dtLeads =
                         JsonConvert.DeserializeObject<DataTable>(data);
 
                 // Each row calls ProcessLead, which catches its own errors. So processed always
                 // ends up equal to the row count, even when some posts failed.
                 int processed = 0;
-                foreach (DataRow row in csvDataAsDataTable.Rows)
+                foreach (DataRow row in dtLeads.Rows)
                 {
                     processed++;
                     ProcessLead(row);
                 }
 
                 _log.Log(LogType.Message, "Summary: [Total Leads: (" +
-                    csvDataAsDataTable.Rows.Count.ToString() + "), Processed: (" +
+                    dtLeads.Rows.Count.ToString() + "), Processed: (" +
                     processed + ")]", "CommonFloorLeads");
             }
             catch (Exception ex)

@@ -140,10 +140,9 @@ namespace LeadCaptureTool
                 int processed = 0;
                 DataSet objSet = new DataSet();
 
-                using (System.IO.StringReader reader2 = new System.IO.StringReader(data))
-                using (XmlReader xmlReader = XmlReader.Create(reader2, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null }))
+                using (System.IO.StringReader stringReader = new System.IO.StringReader(data))
+                using (XmlReader xmlReader = XmlReader.Create(stringReader, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null }))
                 {
-                    objSet = new DataSet();
                     objSet.ReadXml(xmlReader);
                 }
 
@@ -153,24 +152,24 @@ namespace LeadCaptureTool
                 // without a log entry.
                 if (objSet.Tables.Count == 5)
                 {
-                    DataTable csvDataAsDataTable = objSet.Tables[4];
-                    csvDataAsDataTable.Columns.Add("ProjName");
-                    csvDataAsDataTable.Columns.Add("RcvdON");
-                    csvDataAsDataTable.Columns.Add("Remark");
+                    DataTable dtLeads = objSet.Tables[4];
+                    dtLeads.Columns.Add("ProjName");
+                    dtLeads.Columns.Add("RcvdON");
+                    dtLeads.Columns.Add("Remark");
 
                     // Rows are paired by position, so the row at position i in table 2 must belong
                     // to the row at position i in table 4. If table 2 has more rows than table 4,
                     // this loop throws and the whole batch is lost.
                     for (int cnt = 0; cnt < objSet.Tables[2].Rows.Count; cnt++)
                     {
-                        csvDataAsDataTable.Rows[cnt]["ProjName"] = objSet.Tables[2].Rows[cnt]["ProjName"].ToString();
-                        csvDataAsDataTable.Rows[cnt]["RcvdON"] = objSet.Tables[2].Rows[cnt]["RcvdON"].ToString();
-                        csvDataAsDataTable.Rows[cnt]["Remark"] = objSet.Tables[2].Rows[cnt]["Qryinfo"].ToString();
+                        dtLeads.Rows[cnt]["ProjName"] = objSet.Tables[2].Rows[cnt]["ProjName"].ToString();
+                        dtLeads.Rows[cnt]["RcvdON"] = objSet.Tables[2].Rows[cnt]["RcvdON"].ToString();
+                        dtLeads.Rows[cnt]["Remark"] = objSet.Tables[2].Rows[cnt]["Qryinfo"].ToString();
                     }
 
-                    if (csvDataAsDataTable.Rows.Count > 0)
+                    if (dtLeads.Rows.Count > 0)
                     {
-                        foreach (DataRow row in csvDataAsDataTable.Rows)
+                        foreach (DataRow row in dtLeads.Rows)
                         {
                             processed++;
                             ProcessLead(row);
@@ -178,7 +177,7 @@ namespace LeadCaptureTool
                     }
 
                     _log.Log(LogType.Message, "Summary: [Total Leads: (" +
-                        csvDataAsDataTable.Rows.Count.ToString() + "), Processed: (" +
+                        dtLeads.Rows.Count.ToString() + "), Processed: (" +
                         processed + ")]", "Peltabex99Acres");
                 }
                 else

@@ -123,16 +123,16 @@ namespace LeadCaptureTool
                 }
 
                 _log.Log(LogType.Info, "Deserializing data to table format data", "PeltabexFENDETOR");
-                DataTable csvDataAsDataTable =  GetDataTableFromJsonString(data);
+                DataTable dtLeads =  GetDataTableFromJsonString(data);
 
                 int processed = 0;
-                foreach (DataRow row in csvDataAsDataTable.Rows)
+                foreach (DataRow row in dtLeads.Rows)
                 {
                     processed++;
                     ProcessLead(row);
                 }
 
-                _log.Log(LogType.Message, "Summary: [Total Leads: (" + csvDataAsDataTable.Rows.Count.ToString() + "), Processed: (" + processed.ToString() + ")]", "PeltabexFENDETOR");
+                _log.Log(LogType.Message, "Summary: [Total Leads: (" + dtLeads.Rows.Count.ToString() + "), Processed: (" + processed.ToString() + ")]", "PeltabexFENDETOR");
             }
             catch (Exception ex)
             {

@@ -151,7 +151,7 @@ namespace LeadCaptureTool
         {
             var jo = Newtonsoft.Json.Linq.JObject.Parse(json);
             var data = jo.Descendants().Where(d => d is Newtonsoft.Json.Linq.JArray).First();
-            Newtonsoft.Json.Linq.JArray jsonpops = new Newtonsoft.Json.Linq.JArray();
+            Newtonsoft.Json.Linq.JArray filteredJTokenArray = new Newtonsoft.Json.Linq.JArray();
 
             foreach (Newtonsoft.Json.Linq.JObject jo2 in data.Children<Newtonsoft.Json.Linq.JObject>())
             {
@@ -168,10 +168,10 @@ namespace LeadCaptureTool
                         
                     }
                 }
-                jsonpops.Add(joTemp);
+                filteredJTokenArray.Add(joTemp);
             }
 
-            DataTable dtFromJson = JsonConvert.DeserializeObject<DataTable>(jsonpops.ToString());
+            DataTable dtFromJson = JsonConvert.DeserializeObject<DataTable>(filteredJTokenArray.ToString());
 
             return dtFromJson;
         }
