@@ -51,16 +51,14 @@ namespace LeadCaptureTool
                 string line = String.Format("{0:yyyy-MM-dd HH:mm:ss} __ {1}", DateTime.Now, logType.ToString() + " : " + strContent);
                 if (!File.Exists(fpath))
                 {               
-                    StreamWriter sw = File.CreateText(fpath);
-                    using (sw)
+                    using (StreamWriter sw = File.CreateText(fpath))
                     {
                         sw.WriteLine(line);
                     }
                 }
                 else
                 {                   
-                    StreamWriter sw = File.AppendText(fpath);
-                    using (sw)
+                    using (StreamWriter sw = File.AppendText(fpath))
                     {
                         sw.WriteLine(line);
                     }

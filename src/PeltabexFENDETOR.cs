@@ -88,9 +88,7 @@ namespace LeadCaptureTool
                 using (WebClient client = new WebClient())
                 {
                     // The key and dates are placed in the URL without encoding.
-                    string urlResponse = client.DownloadString(ConfigurationManager.AppSettings["FENDETORAPIURL"] + "?action=lead_status&date_from=" + startDate + "&date_to=" + endDate + "&access_key=" + key);
-
-                    fendetorLeadsData = urlResponse;
+                    fendetorLeadsData = client.DownloadString(ConfigurationManager.AppSettings["FENDETORAPIURL"] + "?action=lead_status&date_from=" + startDate + "&date_to=" + endDate + "&access_key=" + key);
                 }
             }
             catch (Exception ex)
@@ -168,8 +166,7 @@ namespace LeadCaptureTool
 
             // Column types are taken from the first item. A later item whose value does not fit
             // that type can make the deserialization throw.
-            DataTable DTCreated = JsonConvert.DeserializeObject<DataTable>(filteredJTokenArray.ToString());
-            return DTCreated;
+            return JsonConvert.DeserializeObject<DataTable>(filteredJTokenArray.ToString());
         }
 
         /// <summary>

@@ -92,8 +92,7 @@ namespace LeadCaptureTool
                 {
                     // A download failure is rethrown, so one bad key ends the loop and later keys are
                     // not fetched.
-                    string data = objWeb.DownloadString(ConfigurationManager.AppSettings["FENDETORFollowUpAPIURL"] + "?action=followups&date_from=" + startDate + "&date_to=" + endDate + "&access_key=" + key);
-                    strData = data;
+                    strData = objWeb.DownloadString(ConfigurationManager.AppSettings["FENDETORFollowUpAPIURL"] + "?action=followups&date_from=" + startDate + "&date_to=" + endDate + "&access_key=" + key);
                 }
 
                 
@@ -171,9 +170,7 @@ namespace LeadCaptureTool
                 filteredJTokenArray.Add(joTemp);
             }
 
-            DataTable dtFromJson = JsonConvert.DeserializeObject<DataTable>(filteredJTokenArray.ToString());
-
-            return dtFromJson;
+            return JsonConvert.DeserializeObject<DataTable>(filteredJTokenArray.ToString());
         }
         /// <summary>
         /// A failure for one row is logged and the loop goes on to the next row.

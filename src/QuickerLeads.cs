@@ -111,11 +111,9 @@ namespace LeadCaptureTool
                 System.Net.HttpWebRequest request = (HttpWebRequest)System.Net.WebRequest.Create(strURL);
                 request.Method = "GET";
 
-                HttpWebResponse response;
                 // A non-success HTTP status surfaces here as a WebException, which is logged and
                 // rethrown.
-                response = (HttpWebResponse)request.GetResponse();
-                using (response)
+                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
                 {
                     Encoding enc = System.Text.Encoding.GetEncoding("utf-8");
                     StreamReader loResponseStream = new StreamReader(response.GetResponseStream(), enc);
