@@ -9,9 +9,9 @@ namespace LeadCaptureTool
     {
         private FBDL objFBDL = new FBDL();
 
-        public DataSet GenerateMissingLeads()
+        public DataSet GetAllFBConnectionData()
         {
-            return objFBDL.GenerateMissingLeads();
+            return objFBDL.GetAllFBConnectionData();
         }
 
         public DataTable GetAllLeads(string strFormId)

@@ -15,7 +15,7 @@ namespace LeadCaptureTool
         /// Loads every connection row. Callers read Tables[0] for the connection, form and post
         /// URL.
         /// </summary>
-        public DataSet GenerateMissingLeads()
+        public DataSet GetAllFBConnectionData()
         {
             SqlHelper objSqlHelper = new SqlHelper();
             String procedureUsed = "SP_GetAllFBConnectionData";

@@ -28,10 +28,8 @@ namespace LeadCaptureTool
             {
                 _log.Log(LogType.Info, "In LoadFacebookLeads", "PeltabexFacebookLeads");
                 FBBL objFBBL = new FBBL();
-                DataSet dsAllConnection = new DataSet();
-                // GenerateMissingLeads is expected to return the connections that still have leads
-                // to post. One row per connection gives its post URL, id and form.
-                dsAllConnection = objFBBL.GenerateMissingLeads();
+                // One row per connection gives its post URL, id and form.
+                DataSet dsAllConnection = objFBBL.GetAllFBConnectionData();
 
                 if (dsAllConnection != null)
                 {
@@ -43,12 +41,11 @@ namespace LeadCaptureTool
                         int connectionId = 0;
                         int returnResult = 0;
 
-                        DataTable FBConnection = new DataTable();
-                        DataTable FBData = new DataTable();
-                        DataTable FBleadData = new DataTable();
-                        DataTable Leads = new DataTable();
+                        DataTable FBData;
+                        DataTable FBleadData;
+                        DataTable FBFieldMapping;
 
-                        FBConnection = dsAllConnection.Tables[0];
+                        DataTable FBConnection = dsAllConnection.Tables[0];
 
                         for (int i = 0; i < FBConnection.Rows.Count; i++)
                         {
@@ -72,21 +69,21 @@ namespace LeadCaptureTool
                                     // The field mapping is reloaded for every lead, so values
                                     // written into Lead_Values for one lead are not carried over
                                     // to the next.
-                                    Leads = objFBBL.GetAllFBConnectionDetails(connectionId);
+                                    FBFieldMapping = objFBBL.GetAllFBConnectionDetails(connectionId);
 
-                                    if (FBleadData.Rows.Count > 0 && Leads != null && Leads.Rows.Count > 0)
+                                    if (FBleadData.Rows.Count > 0 && FBFieldMapping != null && FBFieldMapping.Rows.Count > 0)
                                     {
                                         for (int k = 0; k < FBleadData.Rows.Count; k++)
                                         {
-                                            for (int l = 0; l < Leads.Rows.Count; l++)
+                                            for (int l = 0; l < FBFieldMapping.Rows.Count; l++)
                                             {
                                                 // A lead field is copied only when its Field_Name
                                                 // equals a mapping's Destination_Field. If nothing
                                                 // matches, that mapping keeps whatever Lead_Values
                                                 // the table returned.
-                                                if (Convert.ToString(FBleadData.Rows[k]["Field_Name"]) == Convert.ToString(Leads.Rows[l]["Destination_Field"]))
+                                                if (Convert.ToString(FBleadData.Rows[k]["Field_Name"]) == Convert.ToString(FBFieldMapping.Rows[l]["Destination_Field"]))
                                                 {
-                                                    Leads.Rows[l]["Lead_Values"] = FBleadData.Rows[k]["Field_Value"];
+                                                    FBFieldMapping.Rows[l]["Lead_Values"] = FBleadData.Rows[k]["Field_Value"];
                                                 }
                                             }
                                         }
@@ -94,13 +91,13 @@ namespace LeadCaptureTool
                                         StringBuilder sb = new StringBuilder();
                                         sb.Append("{");
 
-                                        for (int k = 0; k < Leads.Rows.Count; k++)
+                                        for (int k = 0; k < FBFieldMapping.Rows.Count; k++)
                                         {
                                             // The JSON is built by hand. Double quotes are
                                             // stripped from values, and the rest of each value is
                                             // escaped as a JSON string; field names are not
                                             // escaped at all.
-                                            sb.Append("\"" + Convert.ToString(Leads.Rows[k]["Source_Field"]) + "\":" + JsonConvert.ToString(Convert.ToString(Leads.Rows[k]["Lead_Values"]).Replace("\"","")));
+                                            sb.Append("\"" + Convert.ToString(FBFieldMapping.Rows[k]["Source_Field"]) + "\":" + JsonConvert.ToString(Convert.ToString(FBFieldMapping.Rows[k]["Lead_Values"]).Replace("\"","")));
 
                                             sb.Append(",");
                                         }
@@ -109,22 +106,21 @@ namespace LeadCaptureTool
 
                                         try
                                         {
-                                            string strPostURL = sb.ToString();
+                                            string strPayload = sb.ToString();
                                             // This removes the comma after the last pair. For
                                             // example, {"a":"1",} becomes {"a":"1"}.
-                                            strPostURL = strPostURL.Remove(strPostURL.Length - 2, 1);
+                                            strPayload = strPayload.Remove(strPayload.Length - 2, 1);
 
-                                            _log.Log(LogType.Info, "After Request Payload" + strPostURL, "PeltabexFacebookLeads");
+                                            _log.Log(LogType.Info, "After Request Payload" + strPayload, "PeltabexFacebookLeads");
 
                                             WebClient wc = new WebClient();
                                             wc.Headers["Content-type"] = "application/json";
                                             wc.Encoding = Encoding.UTF8;
-                                            string HtmlResult = wc.UploadString(postLeadURL, "POST", strPostURL);
-                                            BaseResponse objBaseResponse = new BaseResponse();
+                                            string strResponse = wc.UploadString(postLeadURL, "POST", strPayload);
                                             // The reply is deserialized into BaseResponse, and
                                             // success is judged only by IsSucess. A reply that
                                             // sets only IsSuccess counts as a failure.
-                                            objBaseResponse = JsonConvert.DeserializeObject<BaseResponse>(HtmlResult);
+                                            BaseResponse objBaseResponse = JsonConvert.DeserializeObject<BaseResponse>(strResponse);
 
                                             if (objBaseResponse.IsSucess)
                                             {
