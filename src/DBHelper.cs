@@ -14,7 +14,7 @@ namespace LeadCaptureTool
             // The folder is created so an operator can drop connectionString.txt there even on
             // first run.
             if (!Directory.Exists(appPath)) { Directory.CreateDirectory(appPath); }
-            string strFilePath = AppDomain.CurrentDomain.BaseDirectory + "\\Connection\\connectionString.txt"; ;
+            string strFilePath = AppDomain.CurrentDomain.BaseDirectory + "\\Connection\\connectionString.txt";
             // With no text file, the config file is left untouched and its own value is used.
             if (File.Exists(strFilePath))
             {
